@@ -1,0 +1,8 @@
+using UnityEngine;
+using UnityEngine.Networking.Match;
+using UnityEngine.Networking;
+
+public class AutoLobbyFinder : MonoBehaviour
+{
+    NetworkLobbyManager lobbyManager;
+}
