@@ -54,7 +54,7 @@ public class NetworkManagerOverride : NetworkLobbyManager
             Start();
         }
 
-        if (!onRedTeam) {
+        if (onRedTeam) {
            return redSpawnLocations[Random.Range(0, redSpawnLocations.Length)].transform.position;
         } else {
             return blueSpawnLocations[Random.Range(0, blueSpawnLocations.Length)].transform.position;
