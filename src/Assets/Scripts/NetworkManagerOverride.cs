@@ -23,6 +23,13 @@ public class NetworkManagerOverride : NetworkLobbyManager
         blueSpawnLocations = GameObject.FindGameObjectsWithTag("SpawnLocationB");
     }
    
+    //hands the lobby's new player count to the lobby scene's PlayerCounter; the lobby still makes its own lobby player
+    public override GameObject OnLobbyServerCreateLobbyPlayer(NetworkConnection conn, short playerControllerId)
+    {
+        GameObject.Find("PlayerCounter").GetComponent<PlayerCounter>().transmitPlayers(numPlayers + 1);
+        return null;
+    }
+
     //assigns the player's team and places it on a random spawn location when the game scene loads
     public override bool OnLobbyServerSceneLoadedForPlayer(GameObject lobbyPlayer, GameObject gamePlayer)
     {
