@@ -42,6 +42,7 @@ public static class Program
         movement.mudLayerMask = 1 << mudLayer;
         movement.flagLayerMask = 1 << flagLayer;
         movement.standableLayerMask = 1 << groundLayer;
+        // the prefab's own value: with no drag in the stand-in, the scripts' default of 10 leaves the arena at once
         movement.propulsionSpeed = 0.1f;
 
         Engine.AddScene("Splash", () => Sprite("Splash", 0, 0, Color.white).AddComponent<FadesOutOnLoad>().levelToLoad = "Title");

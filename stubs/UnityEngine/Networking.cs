@@ -104,7 +104,7 @@ namespace UnityEngine.Networking {
 }
 
 namespace UnityEngine.Networking.Types {
-    public enum NetworkID : ulong { Invalid = ulong.MaxValue }
+    public enum NetworkID : ulong {}
 }
 
 // A plain stand-in for Unity's matchmaker service: it answers from the matches made in this process.
