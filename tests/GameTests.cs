@@ -40,7 +40,6 @@ public class GameTests
     static T Find<T>(string name) => GameObject.Find(name).GetComponent<T>();
     static Vector2 Velocity(GameObject player) => player.GetComponent<Rigidbody2D>().velocity;
     static void Place(GameObject player, float x, float y) => player.transform.position = new Vector3(x, y, 0);
-    static void Frames(int count) { for (; count > 0; count--) Engine.Frame(); }
 
     [Fact]
     public void SplashStaysFadesAndLoadsTitle()
@@ -143,7 +142,7 @@ public class GameTests
         players[1].GetComponent<Rigidbody2D>().velocity = new Vector2(-1, 0);
         for (int i = 0; i < 60 && Velocity(players[0]).x > 0; i++)
         {
-            Engine.Frame();
+            Run("run 1");
         }
         Assert.True(Velocity(players[0]).x < 0 && Velocity(players[1]).x > 0);
         Assert.True(Velocity(players[1]).magnitude > 2 * Velocity(players[0]).magnitude);
@@ -151,11 +150,11 @@ public class GameTests
 
         PlayerVelocitySync sync = players[0].GetComponent<PlayerVelocitySync>();
         sync.sendVelocity(new Vector2(5, 0));
-        Frames(1);
+        Run("run 1");
         Assert.True(Velocity(players[0]).x < 0);
-        Frames(9);
+        Run("run 9");
         sync.sendVelocity(new Vector2(5, 0));
-        Frames(1);
+        Run("run 1");
         Assert.True(Velocity(players[0]).x > 4);
     }
 
@@ -186,7 +185,7 @@ public class GameTests
         Assert.Equal("1", Find<Text>("bluePointsText").text);
         sync.score();
         Assert.Equal(1, sync.pointsScored);
-        Frames(30);
+        Run("run 30");
         sync.score();
         Assert.Equal(2, sync.pointsScored);
     }

@@ -27,8 +27,6 @@ namespace UnityEngine {
         public static Vector2 Lerp(Vector2 a, Vector2 b, float t) {
             return Vector3.Lerp(a, b, t);
         }
-
-        public override string ToString() { return $"({x:F2}, {y:F2})"; }
     }
 
     public struct Vector3 {
