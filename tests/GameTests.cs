@@ -120,16 +120,19 @@ public class GameTests
     public void FullChargeReversesVelocityOnce()
     {
         GameObject player = StartGame(false)[0];
+        GameObject remote = UnityEngine.Object.Instantiate(player, new Vector3(3, -1, 0), player.transform.rotation);
         Image bar = Find<Image>("Button2Charge");
         Run("run 100");
         Assert.Equal(0.5f, bar.rectTransform.localScale.y);
         player.GetComponent<Rigidbody2D>().velocity = new Vector2(1, 0);
+        remote.GetComponent<Rigidbody2D>().velocity = new Vector2(0, 1);
         Run("hold s", "run 1", "release s", "run 99");
         Assert.True(Velocity(player).x > 0);
         Run("hold s", "run 1");
         Assert.True(Velocity(player).x < 0);
         Assert.Equal(0, bar.rectTransform.localScale.y);
-        Assert.Contains("sound: UsePowerUp", output.ToString());
+        Assert.True(Velocity(remote).y > 0);
+        Assert.Single(output.ToString().Split("sound: UsePowerUp").Skip(1));
     }
 
     [Fact]

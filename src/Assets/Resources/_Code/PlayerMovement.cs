@@ -85,7 +85,9 @@ public class PlayerMovement : NetworkBehaviour {
 	}
 
 	public void Update(){
-		tryToUseButton2 ();
+		if (this.isLocalPlayer) {
+			tryToUseButton2 ();
+		}
 	}
 
 	private float getAngleTowardsMouse(){
