@@ -132,7 +132,7 @@ public class GameTests
         Assert.True(Velocity(player).x < 0);
         Assert.Equal(0, bar.rectTransform.localScale.y);
         Assert.True(Velocity(remote).y > 0);
-        Assert.Single(output.ToString().Split("sound: UsePowerUp").Skip(1));
+        Assert.Equal(1, output.ToString().Split("sound: UsePowerUp").Length - 1);
     }
 
     [Fact]
