@@ -31,7 +31,7 @@ public class FlagMovement : MonoBehaviour
         }
 
         //spawning a colored gradient trail
-        GameObject trail = Instantiate(flagPrefab, transform.position, transform.rotation) as GameObject;
+        GameObject trail = Instantiate(flagPrefab, transform.position, transform.rotation);
         trail.transform.localScale = transform.localScale;
         trail.GetComponent<FadesOut>().setColor(flagColor);
         

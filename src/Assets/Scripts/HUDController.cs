@@ -61,11 +61,11 @@ public class HUDController : MonoBehaviour
         if (forRedTeam)
         {
             redPointsText.text = "" + redPoints;
-            redBar.transform.localScale = new Vector3(((float)redPoints)/ (float)maxScore, 0.5f, 1);
+            redBar.transform.localScale = new Vector3((float)redPoints / maxScore, 0.5f, 1);
         } else
         {
             bluePointsText.text = "" + bluePoints;
-            blueBar.transform.localScale = new Vector3(((float)bluePoints) / (float)maxScore, 0.5f, 1);
+            blueBar.transform.localScale = new Vector3((float)bluePoints / maxScore, 0.5f, 1);
         }
     }
 

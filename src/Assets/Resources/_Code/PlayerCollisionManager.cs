@@ -18,9 +18,9 @@ public class PlayerCollisionManager : NetworkBehaviour {
 		Collider2D[] otherPlayersCollisions = Physics2D.OverlapCircleAll (transform.position, radius, otherPlayers);
 		foreach (Collider2D other in otherPlayersCollisions) {
 			if (other.gameObject != this.gameObject) {
-				Vector2 otherLocation = (Vector2) other.transform.position;
-				Vector2 thisLocation = (Vector2) this.transform.position;
-				Vector2 midpoint = (Vector2) new Vector3((thisLocation.x + otherLocation.x) / 2, (thisLocation.y + otherLocation.y) / 2);
+				Vector2 otherLocation = other.transform.position;
+				Vector2 thisLocation = this.transform.position;
+				Vector2 midpoint = new Vector2((thisLocation.x + otherLocation.x) / 2, (thisLocation.y + otherLocation.y) / 2);
 				Vector2 normalized = new Vector2 (thisLocation.x - midpoint.x, thisLocation.y - midpoint.y).normalized;
 				Vector2 inverseNormalized = normalized * -1;
 
