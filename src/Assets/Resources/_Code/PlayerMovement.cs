@@ -37,8 +37,7 @@ public class PlayerMovement : NetworkBehaviour {
 		flagPositionSync = GetComponent<FlagPositionSync> ();
 		this.HUDController = GameObject.Find ("GameController").GetComponent<HUDController> ();
 		if (this.isLocalPlayer) {
-			Camera camera = Camera.main;
-			camera.GetComponent<CameraMovement> ().toFollow = this;
+			Camera.main.GetComponent<CameraMovement> ().toFollow = this;
 		}
 		if (flagPositionSync.onRedTeam) {
 			this.GetComponent<SpriteRenderer>().color = Color.red;
@@ -158,9 +157,7 @@ public class PlayerMovement : NetworkBehaviour {
 	}
 
 	public Vector2 getTargetCameraLocation(){
-		Vector2 location;
-		location = new Vector2(this.transform.position.x + xVelocity * 1.0f, this.transform.position.y + yVelocity * 1.0f);
-		return location;
+		return new Vector2(this.transform.position.x + xVelocity * 1.0f, this.transform.position.y + yVelocity * 1.0f);
 	}
 
 	private void tryToHoldFlag(){

@@ -24,8 +24,7 @@ public class PlayerVelocitySync : NetworkBehaviour {
 
 	public Vector2 getVelocity(){
 		localVelocityCounter = velocityCounter;
-		Vector2 toReturn = new Vector2(newVelocity[0] * 1f, newVelocity[1] * 1f);
-		return toReturn;
+		return new Vector2(newVelocity[0] * 1f, newVelocity[1] * 1f);
 	}
 
 	public Vector2 getMyRealVelocity(){
