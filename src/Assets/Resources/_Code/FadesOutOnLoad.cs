@@ -17,8 +17,8 @@ public class FadesOutOnLoad : MonoBehaviour {
 			counter++;
 			if (counter < 20) {
 			} else if (counter < 100) {
-				float color = 1 - (((float)counter - 20) / 80);
-				this.spriteRenderer.color = new Color (1f, 1f, 1f, color);
+				float alpha = 1 - (((float)counter - 20) / 80);
+				this.spriteRenderer.color = new Color (1f, 1f, 1f, alpha);
 			} else if (counter > 150) { 
 				Application.LoadLevel(levelToLoad);
 			}
